@@ -52,7 +52,7 @@ namespace Plugin
                .Enrich.WithProperty("ReleaseType", "dev")
                .WriteTo.Sentry(item =>
                {
-                   item.Dsn = "<SENTRY_DSN>";
+                   item.Dsn = Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "";
                    item.SendDefaultPii = true;
                    item.StackTraceMode = StackTraceMode.Enhanced;
                    item.MaxBreadcrumbs = 300;
