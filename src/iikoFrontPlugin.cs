@@ -70,15 +70,15 @@ namespace Plugin
                .CreateLogger();
         }
         
-        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
+        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal.Name);
+            options.DefaultTags.Add("TerminalId", terminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal.Name);
 
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("CompanyName", restaurant.CompanyName);
-            item.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
+            options.DefaultTags.Add("CompanyName", restaurant.CompanyName);
+            options.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
         }
 
         public void Dispose()
